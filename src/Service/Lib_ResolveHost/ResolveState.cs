@@ -9,8 +9,8 @@ namespace CALRIVEX.Lib.ResolveHost
     /// </summary>
     public class ResolveState
     {
-        System.Threading.ManualResetEvent _FinishedEvent;
-        public System.Threading.ManualResetEvent FinishedEvent
+        ManualResetEvent _FinishedEvent;
+        public ManualResetEvent FinishedEvent
         {
             get { return _FinishedEvent; }
         }
