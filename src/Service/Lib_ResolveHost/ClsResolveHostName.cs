@@ -73,11 +73,9 @@ namespace CALRIVEX.Lib.ResolveHost
             strIPA = "";
 
             // IPアドレスだったらそれを返す
-            IPAddress ia;
             try
             {
-                ia = IPAddress.Parse(hostName);
-                strIPA = ia.ToString();
+                strIPA = IPAddress.Parse(hostName).ToString();
                 return true;
             }
             catch (Exception)
@@ -128,8 +126,7 @@ namespace CALRIVEX.Lib.ResolveHost
             // 例
             // 2011/03/10 12:02:06.02781
 
-            string strOut = d + " ";
-            Debug.WriteLine(strOut + strMes);
+            Debug.WriteLine(d + " " + strMes);
         }
     }
 }
